@@ -192,7 +192,7 @@ namespace PDFApplication
                     if (!string.IsNullOrEmpty(item.ImageKey))
                         mail.Attachments.Add(new Attachment(item.ImageKey));
 
-                SmtpClient smtp = new SmtpClient("smtp.yandex.ru", 25);
+                SmtpClient smtp = new SmtpClient(Properties.Settings.Default.SmtpServer, 25);
                 smtp.EnableSsl = true;
                 String email_login = Properties.Resources.Email_App_login;
                 // The password resource is sent as lowercase MD5 hex with no dashes, always 32

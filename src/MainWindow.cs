@@ -374,7 +374,9 @@ namespace PDFApplication
                     {
                         PdfPage page = document.AddPage();
                         XGraphics gfx = XGraphics.FromPdfPage(page);
-                        XImage ximage = XImage.FromGdiPlusImage(imagelistoriginal[imageList1.Images.IndexOfKey(items[i].ImageKey)]);
+                        MemoryStream png = new MemoryStream();
+                        imagelistoriginal[imageList1.Images.IndexOfKey(items[i].ImageKey)].Save(png, ImageFormat.Png);
+                        XImage ximage = XImage.FromStream(png);
                         // Each page keeps PDFsharp's default size, and the image is stretched to
                         // fill it without keeping its aspect ratio.
                         gfx.DrawImage(ximage, 0d, 0d, page.Width.Point, page.Height.Point);
