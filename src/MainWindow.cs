@@ -555,20 +555,16 @@ namespace PDFApplication
                 string key = filename + "_" + i.ToString();
                 // Percent of pages done. For example, page 3 of 8 gives 37.
                 int val = (i * 100 / n);
-                // Thumbnail and list updates go to the thread pool, so rendering continues without
-                // waiting for the UI. key, image and val are fresh per iteration, so each task
-                // sees its own page.
-                Task.Run(() =>
+                // The thumbnail is added before the next page is rendered, so imageList1 keeps the
+                // order of imagelistoriginal.
+                this.Invoke(new MethodInvoker(() =>
                 {
-                    return this.Invoke(new MethodInvoker(() =>
-                    {
-                          imageList1.Images.Add(key, image);
-                          listView1.Items.Add(key, key);
+                      imageList1.Images.Add(key, image);
+                      listView1.Items.Add(key, key);
 
-                          toolStripProgressBar1LoadFile.Value = val;
-                          pravkaLabelStatus(listView1);
-                    }));
-                });
+                      toolStripProgressBar1LoadFile.Value = val;
+                      pravkaLabelStatus(listView1);
+                }));
             }
             this.Invoke(new MethodInvoker(() => { toolStripProgressBar1LoadFile.Value = 100; }));
         }
@@ -795,8 +791,9 @@ namespace PDFApplication
         private async void listView_DragDrop(object sender, DragEventArgs e)
         {
             // Drop coordinates are taken before the await, because the event args are read after
-            // control returns.
-            int mouse_x = e.X, mouse_y = e.Y;
+            // control returns. They come in screen coordinates and are turned into the list's own.
+            Point mouse = ((Control)sender).PointToClient(new Point(e.X, e.Y));
+            int mouse_x = mouse.X, mouse_y = mouse.Y;
             // A second drop is ignored while the source lookup is still running.
             if (dragdroplistviewnow) { return; }
             dragdroplistviewnow = true;
@@ -944,9 +941,9 @@ namespace PDFApplication
                                     if (vp[j] == tmp[0])
                                     {
                                         //Отработка замены StupidSort
-                                        ListViewItem part = (ListViewItem)vp[j].Clone();
+                                        ListViewItem part = cloneItem(vp[j]);
 
-                                        vp[j] = (ListViewItem)vp[i].Clone();
+                                        vp[j] = cloneItem(vp[i]);
                                         vp[i] = part;
                                         break;
                                     }
@@ -1130,10 +1127,21 @@ namespace PDFApplication
 
         }
 
+        /// <summary>
+        /// Clones an item with its ImageKey. Mono's ListViewItem.Clone leaves the key out, and
+        /// the thumbnail and the original are found by it.
+        /// </summary>
+        private static ListViewItem cloneItem(ListViewItem item)
+        {
+            ListViewItem clone = (ListViewItem)item.Clone();
+            clone.ImageKey = item.ImageKey;
+            return clone;
+        }
+
         private void listViewОдин(ListView listview, KeyEventArgs e)
         {
             int index = listview.SelectedItems[0].Index;
-            ListViewItem item = (ListViewItem)listview.Items[index].Clone();
+            ListViewItem item = cloneItem(listview.Items[index]);
 
             switch (e.KeyCode)
             {
@@ -1166,7 +1174,7 @@ namespace PDFApplication
                     // W and S swap through clones, because one ListViewItem cannot sit at two
                     // indexes. stole is still the original item at its old index, so stole.Index
                     // points at the slot that receives the pressed item.
-                    listview.Items[index] = (ListViewItem)stole.Clone();
+                    listview.Items[index] = cloneItem(stole);
                     listview.Items[stole.Index] = item;
 
                     break;
@@ -1174,7 +1182,7 @@ namespace PDFApplication
                     // D on the last item and A on the first do nothing.
                     if (index >= listview.Items.Count - 1) { return; }
                     //готовимся
-                    ListViewItem right = (ListViewItem)listview.Items[index + 1].Clone();
+                    ListViewItem right = cloneItem(listview.Items[index + 1]);
                     // Two removals at the same index take out the item and then its right
                     // neighbour, which has shifted into that slot. For example, A B C D with B
                     // pressed D: A D remain, and the rebuild gives A C B D.
@@ -1184,7 +1192,7 @@ namespace PDFApplication
 
                     //скелет
                     for (int i = 0, n = listview.Items.Count; i < n; i++)
-                        lst.Add((ListViewItem)listview.Items[i].Clone());
+                        lst.Add(cloneItem(listview.Items[i]));
 
                     listview.Items.Clear();
 
@@ -1220,14 +1228,14 @@ namespace PDFApplication
                         if (minimal > res[i]) { minimal = res[i]; stole = list[i]; }
                     }
 
-                    listview.Items[index] = (ListViewItem)stole.Clone();
+                    listview.Items[index] = cloneItem(stole);
                     listview.Items[stole.Index] = item;
 
                     break;
                 case Keys.A:
                     if (index == 0) { return; }
                     //готовимся
-                    ListViewItem left = (ListViewItem)listview.Items[index - 1].Clone();
+                    ListViewItem left = cloneItem(listview.Items[index - 1]);
                     // The index steps back first, so the pair removed is the left neighbour and
                     // the item. For example, A B C D with C pressed A: A D remain, and the rebuild
                     // gives A C B D.
@@ -1238,7 +1246,7 @@ namespace PDFApplication
 
                     //скелет
                     for (int i = 0, n = listview.Items.Count; i < n; i++)
-                        lst.Add((ListViewItem)listview.Items[i].Clone());
+                        lst.Add(cloneItem(listview.Items[i]));
 
                     listview.Items.Clear();
 
@@ -1273,25 +1281,25 @@ namespace PDFApplication
                     if (listview.SelectedItems[listview.SelectedItems.Count - 1].Index >= (listview.Items.Count - 1)) { return; }
                     {
                         int i = 0;
-                        for (; i < listview.Items.Count && !listview.Items[i].Selected; i++) { up.Add((ListViewItem)listview.Items[i].Clone()); }
-                        for (; i < listview.Items.Count && listview.Items[i].Selected; i++) { move.Add((ListViewItem)listview.Items[i].Clone()); }
+                        for (; i < listview.Items.Count && !listview.Items[i].Selected; i++) { up.Add(cloneItem(listview.Items[i])); }
+                        for (; i < listview.Items.Count && listview.Items[i].Selected; i++) { move.Add(cloneItem(listview.Items[i])); }
                         // The first unselected item after the block joins the head. For example, A
                         // [B C] D E gives A D B C E. The check above guarantees that item exists.
-                        up.Add((ListViewItem)listview.Items[i].Clone()); i++;
-                        for (; i < listview.Items.Count && !listview.Items[i].Selected; i++) { down.Add((ListViewItem)listview.Items[i].Clone()); }
+                        up.Add(cloneItem(listview.Items[i])); i++;
+                        for (; i < listview.Items.Count && !listview.Items[i].Selected; i++) { down.Add(cloneItem(listview.Items[i])); }
                     }
                     break;
                 case Keys.A:
                     if (listview.SelectedItems[0].Index < 1) { return; }
                     {
                         int i = 0;
-                        for (; i < listview.Items.Count && !listview.Items[i].Selected; i++) { up.Add((ListViewItem)listview.Items[i].Clone()); }
-                        for (; i < listview.Items.Count && listview.Items[i].Selected; i++) { move.Add((ListViewItem)listview.Items[i].Clone()); }
+                        for (; i < listview.Items.Count && !listview.Items[i].Selected; i++) { up.Add(cloneItem(listview.Items[i])); }
+                        for (; i < listview.Items.Count && listview.Items[i].Selected; i++) { move.Add(cloneItem(listview.Items[i])); }
                         // The last item before the block moves to the tail part. For example, A B
                         // [C D] E gives A C D B E. The index check above guarantees up is not
                         // empty.
-                        down.Add((ListViewItem)up.Last().Clone()); up.RemoveAt(up.Count - 1);
-                        for (; i < listview.Items.Count && !listview.Items[i].Selected; i++) { down.Add((ListViewItem)listview.Items[i].Clone()); }
+                        down.Add(cloneItem(up.Last())); up.RemoveAt(up.Count - 1);
+                        for (; i < listview.Items.Count && !listview.Items[i].Selected; i++) { down.Add(cloneItem(listview.Items[i])); }
                     }
                     break;
                 case Keys.S:

@@ -1,10 +1,14 @@
 using System;
 using System.Diagnostics;
+using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using PDFApplication;
+using PdfSharp.Drawing;
+using PdfSharp.Pdf;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -12,28 +16,40 @@ using Xunit;
 namespace PDFApplication.Tests
 {
     /// <summary>
-    /// Runs a MainWindow on a UI thread of its own, as Application.Run does in Program, and
-    /// marshals the test's steps to that thread.
+    /// Runs each test's MainWindow on one UI thread with its own message loop, as Application.Run
+    /// does in Program, and marshals the test's steps to that thread. The thread is shared,
+    /// because Mono posts every await continuation to the first UI thread.
     /// </summary>
     public sealed class Ui : IDisposable
     {
+        static Control host;
         internal readonly MainWindow Window;
-        readonly Thread thread;
 
         public Ui()
         {
-            var shown = new ManualResetEventSlim();
-            MainWindow window = null;
-            thread = new Thread(() =>
+            if (host == null)
             {
-                window = new MainWindow();
+                var ready = new ManualResetEventSlim();
+                var thread = new Thread(() =>
+                {
+                    host = new Control();
+                    host.CreateControl();
+                    ready.Set();
+                    Application.Run(new ApplicationContext());
+                }) { IsBackground = true };
+                thread.SetApartmentState(ApartmentState.STA);
+                thread.Start();
+                ready.Wait();
+            }
+            var shown = new ManualResetEventSlim();
+            Window = (MainWindow)host.Invoke(new Func<MainWindow>(() =>
+            {
+                var window = new MainWindow();
                 window.Shown += (s, e) => shown.Set();
-                Application.Run(window);
-            }) { IsBackground = true };
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
+                window.Show();
+                return window;
+            }));
             Assert.True(shown.Wait(30000), "the main window did not open");
-            Window = window;
         }
 
         public T Do<T>(Func<T> step) { return (T)Window.Invoke(step); }
@@ -63,10 +79,102 @@ namespace PDFApplication.Tests
             }
         }
 
+        /// <summary>Waits for an open window of this or another thread, such as a message box.</summary>
+        public static Form WaitForForm(Func<Form, bool> which, string what)
+        {
+            Form form = null;
+            WaitFor(() => (form = Application.OpenForms.Cast<Form>().ToArray().FirstOrDefault(which)) != null, what);
+            return form;
+        }
+
+        /// <summary>Closes a window from the thread that owns it.</summary>
+        public static void Close(Form form, DialogResult result = DialogResult.OK)
+        {
+            form.Invoke(new Action(() => { form.DialogResult = result; form.Close(); }));
+        }
+
+        /// <summary>Opens files as Файл → Открыть does, and waits for the menus to be enabled.</summary>
+        public void Open(params string[] files)
+        {
+            var bar = Get<ToolStripProgressBar>("toolStripProgressBar1LoadFile");
+            Do(() => { bar.Available = false; });
+            Call("openFirstFileCommand", new object[] { files });
+            WaitFor(() => Do(() => bar.Available), "the files to load");
+            Idle();
+            var add = Get<ToolStripMenuItem>("добавитьКТекущемуToolStripMenuItem");
+            WaitFor(() => Do(() => add.Enabled), "the files to open");
+        }
+
+        public string[] Keys(string list = "listView1")
+        {
+            return Do(() => Get<ListView>(list).Items.Cast<ListViewItem>().Select(x => x.ImageKey).ToArray());
+        }
+
+        /// <summary>Clicks a thumbnail of listView1, and returns the colour in the middle of the preview.</summary>
+        public Color Preview(string key)
+        {
+            return Do(() =>
+            {
+                var list = Get<ListView>("listView1");
+                Rectangle r = list.Items.Cast<ListViewItem>().First(x => x.ImageKey == key).Bounds;
+                Call("listView_MouseClick", list, new MouseEventArgs(MouseButtons.Left, 1, r.X + r.Width / 2, r.Y + r.Height / 2, 0));
+                return Middle(Get<PictureBox>("pictureBox1").Image);
+            });
+        }
+
+        public static Color Middle(Image image)
+        {
+            var bitmap = (Bitmap)image;
+            return bitmap.GetPixel(bitmap.Width / 2, bitmap.Height / 2);
+        }
+
+        public static string Dir()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "pdfapp-test-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+
+        /// <summary>A PDF with one page a colour, each filled with it.</summary>
+        public static string Pdf(string path, params Color[] pages)
+        {
+            var document = new PdfDocument();
+            foreach (Color colour in pages)
+            {
+                PdfPage page = document.AddPage();
+                using (XGraphics gfx = XGraphics.FromPdfPage(page))
+                    gfx.DrawRectangle(new XSolidBrush(XColor.FromArgb(colour.ToArgb())), 0, 0, page.Width.Point, page.Height.Point);
+            }
+            document.Save(path);
+            return path;
+        }
+
+        public static string Png(string path, Color colour)
+        {
+            using (var bitmap = new Bitmap(60, 40))
+            {
+                using (var g = Graphics.FromImage(bitmap)) { g.Clear(colour); }
+                bitmap.Save(path, System.Drawing.Imaging.ImageFormat.Png);
+            }
+            return path;
+        }
+
+        public static bool Near(Color a, Color b)
+        {
+            return Math.Abs(a.R - b.R) < 16 && Math.Abs(a.G - b.G) < 16 && Math.Abs(a.B - b.B) < 16;
+        }
+
+        /// <summary>Loading and saving threads hide the progress bar last, and must not outlive the window.</summary>
+        public void Idle()
+        {
+            var bar = Get<ToolStripProgressBar>("toolStripProgressBar1LoadFile");
+            WaitFor(() => Do(() => !bar.Available || bar.Value == 0), "the progress bar to hide");
+        }
+
         public void Dispose()
         {
+            Idle();
             Do(() => Window.Close());
-            thread.Join(10000);
         }
     }
 }
