@@ -93,6 +93,26 @@ namespace PDFApplication.Tests
             form.Invoke(new Action(() => { form.DialogResult = result; form.Close(); }));
         }
 
+        /// <summary>Types a name into Mono's file dialog, chooses a filter entry, and presses Save or Open.</summary>
+        public static void FileDialog(string file, string filter = null)
+        {
+            Form form = WaitForForm(f => f.Controls.OfType<Button>().Any(b => b.Text == "Save" || b.Text == "Open"), "the file dialog");
+            form.Invoke(new Action(() =>
+            {
+                var boxes = form.Controls.OfType<ComboBox>().Where(b => b.GetType() == typeof(ComboBox)).ToList();
+                ComboBox types = boxes.First(b => b.Items.Count > 0);
+                if (filter != null) { types.SelectedIndex = types.FindString(filter); }
+                boxes.First(b => b != types).Text = file;
+                form.Controls.OfType<Button>().First(b => b.Text == "Save" || b.Text == "Open").PerformClick();
+            }));
+        }
+
+        /// <summary>Clicks a menu item of the main window without waiting for the dialogs it opens.</summary>
+        public void Click(string item)
+        {
+            Window.BeginInvoke(new Action(() => Get<ToolStripMenuItem>(item).PerformClick()));
+        }
+
         /// <summary>Opens files as Файл → Открыть does, and waits for the menus to be enabled.</summary>
         public void Open(params string[] files)
         {
@@ -169,6 +189,13 @@ namespace PDFApplication.Tests
         {
             var bar = Get<ToolStripProgressBar>("toolStripProgressBar1LoadFile");
             WaitFor(() => Do(() => !bar.Available || bar.Value == 0), "the progress bar to hide");
+        }
+
+        /// <summary>Waits for a running job to hide the progress bar.</summary>
+        public void Done()
+        {
+            var bar = Get<ToolStripProgressBar>("toolStripProgressBar1LoadFile");
+            WaitFor(() => Do(() => !bar.Available), "the job to end");
         }
 
         public void Dispose()
