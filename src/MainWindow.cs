@@ -1622,7 +1622,7 @@ namespace PDFApplication
                             string name = pictureBox1.Tag.ToString();
                             // The current page is the one in the preview, printed only if its key
                             // is in listView1.
-                            if (listView1.Items.IndexOfKey(name) != -1)
+                            if (listView1.Items.Cast<ListViewItem>().Any(x => x.ImageKey == name))
                             { keys = new string[] { name }; }
                             break;
                         }
@@ -1638,11 +1638,7 @@ namespace PDFApplication
                 {
                     Image im = imagelistoriginal[imageList1.Images.IndexOfKey(keys[i])];
                     args.Graphics.DrawImage(im, new Rectangle(0, 0, width, height));
-                    if (i++ < n) { args.HasMorePages = true; }
-                }
-                catch (IndexOutOfRangeException exp)
-                {
-                    Console.WriteLine(String.Format("Вполне ожидаемая ошибка связанная с выходом за границы массива при печати: \"{0}\" ", exp.ToString()));
+                    if (++i < keys.Length) { args.HasMorePages = true; }
                 }
                 catch (Exception ple) { Console.WriteLine(ple.ToString()); }
             };
@@ -1662,7 +1658,8 @@ namespace PDFApplication
                 pd.EndPrint += (object obj, PrintEventArgs args) =>
                 {
                     // The ClosePrintEndPage setting closes the preview after printing. Otherwise
-                    // the user is asked.
+                    // the user is asked. Drawing the preview pages ends a print too, and is skipped.
+                    if (pd.PrintController.IsPreview) { return; }
                     if (Properties.Settings.Default.ClosePrintEndPage) { printpreview.Close(); return; }
                     if (DialogResult.Yes == (MessageBox.Show("Закрыть окно предварительного просмотра", PDFApplication.Properties.Resources.MBox_Title_Вопрос,
                         MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1))) { printpreview.Close();

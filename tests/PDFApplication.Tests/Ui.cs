@@ -91,6 +91,7 @@ namespace PDFApplication.Tests
         public static void Close(Form form, DialogResult result = DialogResult.OK)
         {
             form.Invoke(new Action(() => { form.DialogResult = result; form.Close(); }));
+            WaitFor(() => !Application.OpenForms.Cast<Form>().ToArray().Contains(form), "the window to close");
         }
 
         /// <summary>Types a name into Mono's file dialog, chooses a filter entry, and presses Save or Open.</summary>
