@@ -87,6 +87,12 @@ namespace PDFApplication.Tests
             return form;
         }
 
+        /// <summary>The message of a message box, as Mono's MessageBoxForm holds it.</summary>
+        public static string Message(Form box)
+        {
+            return (string)box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box);
+        }
+
         /// <summary>Closes a window from the thread that owns it.</summary>
         public static void Close(Form form, DialogResult result = DialogResult.OK)
         {
