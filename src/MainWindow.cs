@@ -1417,7 +1417,7 @@ namespace PDFApplication
                 aboutwin = true;
                 // Marks the about window as closed. The "open" label is swapped for a closed
                 // message, which is then removed after 1.5 s.
-                for (int i_stop = statusStrip1.Items.Count, j = 0; j < i_stop || j < statusStrip1.Items.Count; j++)
+                for (int i_stop = statusStrip1.Items.Count, j = 0; j < i_stop && j < statusStrip1.Items.Count; j++)
                 {
                     if (statusStrip1.Items[j].GetType() == typeof(ToolStripStatusLabel))
                     {
@@ -1530,6 +1530,9 @@ namespace PDFApplication
 
         private void вебсайтРазработчикаToolStripMenuItem_Click(object sender, EventArgs e)
         {
+            // Mono's shell execute gives up on an address before it tries xdg-open, so on Unix the
+            // address goes to xdg-open itself.
+            if (Environment.OSVersion.Platform == PlatformID.Unix) { System.Diagnostics.Process.Start("xdg-open", Properties.Resources.Site_Galvotra); return; }
             System.Diagnostics.Process.Start(Properties.Resources.Site_Galvotra);
         }
 

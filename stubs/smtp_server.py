@@ -1,7 +1,6 @@
 # SMTP stand-in for the server that DevelopConnect sends to (smtp.yandex.ru cannot be reached
 # from here). It offers STARTTLS and AUTH, accepts any login, and stores every message it
 # receives in a Maildir, so that a run can read each one back.
-import os
 import ssl
 import sys
 import time
@@ -11,7 +10,6 @@ from aiosmtpd.handlers import Mailbox
 from aiosmtpd.smtp import AuthResult
 
 cert, key, maildir = sys.argv[1], sys.argv[2], sys.argv[3]
-os.makedirs(maildir, exist_ok=True)
 
 # Mono's SmtpClient offers only TLS 1.0 on STARTTLS.
 context = ssl.SSLContext(ssl.PROTOCOL_TLS_SERVER)

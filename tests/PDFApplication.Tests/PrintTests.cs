@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Printing;
 using System.IO;
@@ -17,11 +16,6 @@ namespace PDFApplication.Tests
     {
         static readonly string Printed = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), "PDF");
 
-        static IEnumerable<Control> All(Control c)
-        {
-            return c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x)));
-        }
-
         /// <summary>Файл → Печать, a range in the print dialog, then OK. Mono prints while it draws the preview.</summary>
         static void Print(Ui ui, string range, int from = 0, int to = 0)
         {
@@ -29,10 +23,10 @@ namespace PDFApplication.Tests
             Form dialog = Ui.WaitForForm(f => f.Text == "Print", "the print dialog");
             dialog.Invoke(new Action(() =>
             {
-                All(dialog).OfType<RadioButton>().First(r => r.Text.Replace("&", "") == range).Checked = true;
+                Ui.All(dialog).OfType<RadioButton>().First(r => r.Text.Replace("&", "") == range).Checked = true;
                 if (from > 0)
                 {
-                    TextBox[] pages = All(dialog).OfType<TextBox>().Where(t => t.Parent is GroupBox).ToArray();
+                    TextBox[] pages = Ui.All(dialog).OfType<TextBox>().Where(t => t.Parent is GroupBox).ToArray();
                     pages[0].Text = from.ToString();
                     pages[1].Text = to.ToString();
                 }

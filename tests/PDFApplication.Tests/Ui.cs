@@ -87,6 +87,11 @@ namespace PDFApplication.Tests
             return form;
         }
 
+        public static System.Collections.Generic.IEnumerable<Control> All(Control c)
+        {
+            return c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x)));
+        }
+
         /// <summary>The message of a message box, as Mono's MessageBoxForm holds it.</summary>
         public static string Message(Form box)
         {
@@ -103,13 +108,13 @@ namespace PDFApplication.Tests
         /// <summary>Types a name into Mono's file dialog, chooses a filter entry, and presses Save or Open.</summary>
         public static void FileDialog(string file, string filter = null)
         {
-            Form form = WaitForForm(f => f.Controls.OfType<Button>().Any(b => b.Text == "Save" || b.Text == "Open"), "the file dialog");
+            Form form = WaitForForm(f => f.Visible && f.Controls.OfType<Button>().Any(b => b.Text == "Save" || b.Text == "Open"), "the file dialog");
             form.Invoke(new Action(() =>
             {
-                var boxes = form.Controls.OfType<ComboBox>().Where(b => b.GetType() == typeof(ComboBox)).ToList();
-                ComboBox types = boxes.First(b => b.Items.Count > 0);
-                if (filter != null) { types.SelectedIndex = types.FindString(filter); }
-                boxes.First(b => b != types).Text = file;
+                // The name box stands above the filter box.
+                var boxes = form.Controls.OfType<ComboBox>().Where(b => b.GetType() == typeof(ComboBox)).OrderBy(b => b.Top).ToList();
+                if (filter != null) { boxes[1].SelectedIndex = boxes[1].FindString(filter); }
+                boxes[0].Text = file;
                 form.Controls.OfType<Button>().First(b => b.Text == "Save" || b.Text == "Open").PerformClick();
             }));
         }
@@ -208,6 +213,9 @@ namespace PDFApplication.Tests
         public void Dispose()
         {
             Idle();
+            var originals = Get<System.Collections.Generic.List<Image>>("imagelistoriginal");
+            var add = Get<ToolStripMenuItem>("добавитьКТекущемуToolStripMenuItem");
+            WaitFor(() => Do(() => originals.Count == 0 || add.Enabled), "the open to end");
             Do(() => Window.Close());
         }
     }
