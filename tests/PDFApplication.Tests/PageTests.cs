@@ -152,6 +152,15 @@ namespace PDFApplication.Tests
                 Key(ui, Keys.A);
                 Assert.Equal(new[] { "d_2", "d_1", "d_3", "d_4" }, ui.Keys());
 
+                // S swaps with the nearest thumbnail below in the same column, and W swaps back.
+                string[] keys = ui.Keys();
+                int below = ui.Do(() => ui.Get<ListView>("listView1").Items.Cast<ListViewItem>().First(x => x.Index > 0 && x.Position.X == x.ListView.Items[0].Position.X).Index);
+                Select(ui, "listView1", 0);
+                Key(ui, Keys.S);
+                Assert.Equal(keys.Select((k, i) => i == 0 ? keys[below] : i == below ? keys[0] : k), ui.Keys());
+                Key(ui, Keys.W);
+                Assert.Equal(keys, ui.Keys());
+
                 Assert.Equal(new[] { Color.Blue, Color.Red, Color.Lime, Color.Yellow }, ui.Keys().Select(k => Colours.First(x => Ui.Near(x, ui.Preview(k)))));
             }
         }
