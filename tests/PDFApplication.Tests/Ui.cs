@@ -117,6 +117,7 @@ namespace PDFApplication.Tests
                 boxes[0].Text = file;
                 form.Controls.OfType<Button>().First(b => b.Text == "Save" || b.Text == "Open").PerformClick();
             }));
+            WaitFor(() => !form.Visible, "the file dialog to close");
         }
 
         /// <summary>Clicks a menu item of the main window without waiting for the dialogs it opens.</summary>
