@@ -6,7 +6,6 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
-using PDFApplication;
 using PdfSharp.Drawing;
 using PdfSharp.Pdf;
 using Xunit;
