@@ -26,6 +26,13 @@ namespace PDFApplication
 
         internal void windowSendMailDevelop(String email_Develop, Exception ex_outlook)
         {
+            // The dialog is built on mainWindow's thread too: a context menu built on another
+            // thread does not open under Mono.
+            if (mainWindow.InvokeRequired)
+            {
+                mainWindow.Invoke((MethodInvoker)delegate { windowSendMailDevelop(email_Develop, ex_outlook); });
+                return;
+            }
             Form form = new Form();
             form.Text = "Написать письмо разрабочтику";
             form.Icon = Properties.Resources.nitro;

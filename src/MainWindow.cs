@@ -58,6 +58,8 @@ namespace PDFApplication
             { Properties.Settings.Default.ImageListSize = new Size(128, 128); }
 
             InitializeComponent();
+            // PictureBox hides AllowDrop from the designer, so the preview takes drops from here.
+            pictureBox1.AllowDrop = true;
         }
 
         #region Инициализация окна

@@ -41,9 +41,9 @@ fi
 case "$1" in
     test)
         out=$(mktemp)
-        status=0
         xvfb-run -a -s "-screen 0 1280x1024x24" mono ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe \
-            tests/PDFApplication.Tests/bin/Debug/net48/PDFApplication.Tests.dll -noshadow -noappdomain -parallel none | tee "$out" || status=$?
+            tests/PDFApplication.Tests/bin/Debug/net48/PDFApplication.Tests.dll -noshadow -noappdomain -parallel none | tee "$out"
+        status=${PIPESTATUS[0]}
         grep -o 'Total: [0-9]*, Errors: [0-9]*, Failed: [0-9]*' "$out" | tail -1 |
             awk -F'[:,] *' '{ print $2 - $4 - $6 " passed, " $4 + $6 " failed" }'
         exit $status ;;

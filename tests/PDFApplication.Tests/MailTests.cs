@@ -62,38 +62,51 @@ namespace PDFApplication.Tests
                 using (var ui = new Ui())
                 {
                     Form form = OpenDialog(ui);
-                    ListView list = (ListView)form.Invoke(new Func<ListView>(() => Find<ListView>(form, "attachview")));
-                    foreach (string file in new[] { a, b, c })
+                    try
                     {
-                        int count = (int)form.Invoke(new Func<int>(() => list.Items.Count));
-                        form.BeginInvoke(new Action(() => ((Button)form.Controls.Find("btn_attach0", true)[0]).PerformClick()));
-                        Ui.FileDialog(file);
-                        Ui.WaitFor(() => (int)form.Invoke(new Func<int>(() => list.Items.Count)) > count, "the attachment");
+                        ListView list = (ListView)form.Invoke(new Func<ListView>(() => Find<ListView>(form, "attachview")));
+                        foreach (string file in new[] { a, b, c })
+                        {
+                            int count = (int)form.Invoke(new Func<int>(() => list.Items.Count));
+                            form.BeginInvoke(new Action(() => ((Button)form.Controls.Find("btn_attach0", true)[0]).PerformClick()));
+                            Ui.FileDialog(file);
+                            Ui.WaitFor(() => (int)form.Invoke(new Func<int>(() => list.Items.Count)) > count, "the attachment");
+                        }
+                        form.Invoke(new Action(() =>
+                        {
+                            Assert.Equal(new[] { "first.txt", "second.txt", "third.txt" }, list.Items.Cast<ListViewItem>().Select(x => x.Text));
+                            list.Items[2].Selected = true;
+                            ((Button)form.Controls.Find("btn_attach1", true)[0]).PerformClick();
+                            Find<TextBox>(form, "textbox").Text = "Test subject";
+                            RichTextBox text = Find<RichTextBox>(form, "richtextbox");
+                            text.Text = "Hello from the test";
+                            ContextMenuStrip menu = text.ContextMenuStrip;
+                            Assert.Equal(new[] { "Вырезать", "Копировать", "Вставить", "Шрифт" }, menu.Items.Cast<ToolStripItem>().Select(x => x.Text));
+                            // As a right-click does: the menu opens on the text, Копировать copies it and
+                            // Вставить at its end doubles it.
+                            text.SelectAll();
+                            menu.Show(text, System.Drawing.Point.Empty);
+                            Assert.Equal(text.PointToScreen(System.Drawing.Point.Empty), menu.Location);
+                            menu.Items[1].PerformClick();
+                            text.Select(text.TextLength, 0);
+                            menu.Show(text, System.Drawing.Point.Empty);
+                            menu.Items[2].PerformClick();
+                        }));
+
+                        string message = Send(form);
+                        Assert.Contains("Subject: Test subject", message);
+                        Assert.Contains("To: " + Resources.Email_Develop, message);
+                        Assert.Contains("Hello from the testHello from the test", message);
+                        Assert.Contains("DivideByZeroException", message);
+                        Assert.Contains("first.txt", message);
+                        Assert.Contains("second.txt", message);
+                        Assert.DoesNotContain("third.txt", message);
+                        Assert.Contains("second attachment", message);
+
+                        form.Invoke(new Action(() => Find<TextBox>(form, "textbox").Text = ""));
+                        Assert.Contains("Subject: Заголовок" + DateTime.Now.ToString().Substring(0, 6), Send(form));
                     }
-                    form.Invoke(new Action(() =>
-                    {
-                        Assert.Equal(new[] { "first.txt", "second.txt", "third.txt" }, list.Items.Cast<ListViewItem>().Select(x => x.Text));
-                        list.Items[2].Selected = true;
-                        ((Button)form.Controls.Find("btn_attach1", true)[0]).PerformClick();
-                        Find<TextBox>(form, "textbox").Text = "Test subject";
-                        RichTextBox text = Find<RichTextBox>(form, "richtextbox");
-                        text.Text = "Hello from the test";
-                        Assert.Equal(new[] { "Вырезать", "Копировать", "Вставить", "Шрифт" }, text.ContextMenuStrip.Items.Cast<ToolStripItem>().Select(x => x.Text));
-                    }));
-
-                    string message = Send(form);
-                    Assert.Contains("Subject: Test subject", message);
-                    Assert.Contains("To: " + Resources.Email_Develop, message);
-                    Assert.Contains("Hello from the test", message);
-                    Assert.Contains("DivideByZeroException", message);
-                    Assert.Contains("first.txt", message);
-                    Assert.Contains("second.txt", message);
-                    Assert.DoesNotContain("third.txt", message);
-                    Assert.Contains("second attachment", message);
-
-                    form.Invoke(new Action(() => Find<TextBox>(form, "textbox").Text = ""));
-                    Assert.Contains("Subject: Заголовок" + DateTime.Now.ToString().Substring(0, 6), Send(form));
-                    Ui.Close(form);
+                    finally { Ui.Close(form); }
                 }
             }
             finally { Settings.Default["SmtpServer"] = server; }

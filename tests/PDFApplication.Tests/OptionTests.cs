@@ -75,7 +75,7 @@ namespace PDFApplication.Tests
                 Ui.Close(Box(Resources.MBox_Title_Предупреждение));
                 Enter(form, "7x", false);
                 Ui.Close(Box(Resources.MBox_Title_Предупреждение));
-                Assert.Equal("", text());
+                Ui.WaitFor(() => text() == "", "the field to be cleared");
                 Enter(form, "");
                 Assert.True(IsOpen(form));
 

@@ -115,6 +115,8 @@ namespace PDFApplication.Tests
                 ui.Do(() =>
                 {
                     var list = ui.Get<ListView>("listView1");
+                    // A control that does not allow drops gets no drag events.
+                    Assert.True(ui.Get<PictureBox>("pictureBox1").AllowDrop);
                     Rectangle r = list.Items[2].Bounds;
                     ui.Call("listView_MouseDown", list, new MouseEventArgs(MouseButtons.Left, 1, r.X + 5, r.Y + 5, 0));
                     ui.Call("pictureBox1_DragDrop", ui.Get<PictureBox>("pictureBox1"), new DragEventArgs(new DataObject(DataFormats.FileDrop, new string[0]), 0, 0, 0, DragDropEffects.All, DragDropEffects.Move));
