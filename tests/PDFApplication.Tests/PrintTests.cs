@@ -81,10 +81,15 @@ namespace PDFApplication.Tests
                     Print(ui, "All");
                     Func<Form> question = () => Ui.WaitForForm(f => f.Text == Resources.MBox_Title_Вопрос, "the question");
                     Ui.Close(question(), DialogResult.No);
-                    // Mono draws the preview by printing, again while the question is open.
-                    Thread.Sleep(1000);
-                    foreach (Form again in Application.OpenForms.Cast<Form>().Where(f => f.Text == Resources.MBox_Title_Вопрос).ToArray())
-                        Ui.Close(again, DialogResult.No);
+                    // Mono draws the preview by printing, again while a question is open, so each
+                    // question is answered until none has come for two seconds.
+                    var quiet = System.Diagnostics.Stopwatch.StartNew();
+                    while (quiet.Elapsed.TotalSeconds < 2)
+                    {
+                        foreach (Form again in Application.OpenForms.Cast<Form>().Where(f => f.Text == Resources.MBox_Title_Вопрос).ToArray())
+                        { Ui.Close(again, DialogResult.No); quiet.Restart(); }
+                        Thread.Sleep(100);
+                    }
                     PrintPreviewDialog preview = (PrintPreviewDialog)Ui.WaitForForm(f => f is PrintPreviewDialog, "the preview");
 
                     // Drawing the preview pages is no print: the preview stays and nothing is asked.
