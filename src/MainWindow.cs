@@ -1432,7 +1432,7 @@ namespace PDFApplication
                             label.Image = (Image)(SystemIcons.Information.ToBitmap().Clone());
                             label.Visible = true;
                             Thread.Sleep(1500);
-                            statusStrip1.Items.Remove(label);
+                            statusStrip1.Invoke(new MethodInvoker(() => { statusStrip1.Items.Remove(label); }));
                             label.Dispose();
                         }
                     }
