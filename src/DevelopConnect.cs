@@ -87,6 +87,7 @@ namespace PDFApplication
             // needs mainWindow's handle to exist.
             mainWindow.Invoke((MethodInvoker)delegate { 
                 form.ShowDialog(mainWindow);
+                form.Dispose();
             });
         }
 
@@ -112,7 +113,9 @@ namespace PDFApplication
                     Clipboard.SetText(richtextbox.SelectedRtf, TextDataFormat.Rtf);
                     int start = richtextbox.SelectionStart;
                     int length = richtextbox.SelectionLength;
-                    richtextbox.Text = richtextbox.Text.Remove(start, length);
+                    // Only the selection is replaced, so the rest keeps its fonts and colours.
+                    richtextbox.Select(start, length);
+                    richtextbox.SelectedText = "";
                 }
             });
             context_menu.Items.Add("Копировать", null, delegate(object obj, EventArgs args) {
@@ -188,10 +191,10 @@ namespace PDFApplication
                 mail.To.Add(Properties.Resources.Email_Develop);
                 // An empty subject falls back to a fixed word followed by the current local time.
                 mail.Subject = textbox.TextLength > 0 ? textbox.Text : "Заголовок" + DateTime.Now.ToString();
-                // Only the plain Text of the rich box is sent, so its formatting is not carried
-                // over. ex_outlook must not be null, or ToString throws here.
+                // Only the plain Text of the rich box is sent, as plain text, so its formatting is
+                // not carried over. ex_outlook must not be null, or ToString throws here.
                 mail.Body = richtextbox.Text + "\n" + ex_outlook.ToString();
-                mail.IsBodyHtml = true;
+                mail.IsBodyHtml = false;
 
                 // ImageKey holds the full path set when the file was added, so each listed file is
                 // opened from disk here. Items with an empty key are skipped.
@@ -211,11 +214,22 @@ namespace PDFApplication
                 smtp.DeliveryMethod = SmtpDeliveryMethod.Network;
 
                 // Each click builds and sends its own message, so the button can send more than
-                // once.
-                await smtp.SendMailAsync(mail);
-
-                // Releases the file streams opened by the attachments.
-                mail.Dispose();
+                // once. A failed send is shown to the user.
+                try
+                {
+                    await smtp.SendMailAsync(mail);
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show(ex.ToString(), Properties.Resources.MBox_Title_Error,
+                        MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+                }
+                finally
+                {
+                    // Releases the file streams opened by the attachments, and the connection.
+                    mail.Dispose();
+                    smtp.Dispose();
+                }
 
             });
             return button;
@@ -242,6 +256,7 @@ namespace PDFApplication
             attachlistview.Dock = DockStyle.Fill;
 
             ImageList imagelist = new ImageList();
+            attachlistview.LargeImageList = imagelist;
 
             // One dialog is reused for every "+" click. With the default Multiselect off, one file
             // comes back each time.

@@ -253,9 +253,9 @@ namespace PDFApplication
                           try { label.Image = (Image)(Icon.ExtractAssociatedIcon(fullnames[0]).ToBitmap().Clone()); }
                           catch (Exception e) { Console.WriteLine("Не удалось загрузить иконку файла. " + e.ToString()); }
                       }));
-                    // Only a name ending in lowercase ".pdf" goes to the PDF reader. Everything
+                    // Only a name ending in ".pdf", in any case, goes to the PDF reader. Everything
                     // else goes through Image.FromFile.
-                    if (fullnames[0].EndsWith(".pdf")) { getImageFromPdf_File(fullnames[0], safefilenames[0]); }
+                    if (fullnames[0].EndsWith(".pdf", StringComparison.OrdinalIgnoreCase)) { getImageFromPdf_File(fullnames[0], safefilenames[0]); }
                     else { getImageFromImageFile(fullnames[0], safefilenames[0]); }
 
                     //остальные
@@ -272,7 +272,7 @@ namespace PDFApplication
                             }
                             catch (Exception e) { Console.WriteLine("Не удалось загрузить иконку файла. " + e.ToString()); }
                         }));
-                        if (fullnames[i].EndsWith(".pdf")) { getImageFromPdf_File(fullnames[i], safefilenames[i]); }
+                        if (fullnames[i].EndsWith(".pdf", StringComparison.OrdinalIgnoreCase)) { getImageFromPdf_File(fullnames[i], safefilenames[i]); }
                         else { getImageFromImageFile(fullnames[i], safefilenames[i]); }
                     }
                     this.Invoke(new MethodInvoker(() => { toolStripProgressBar1LoadFile.Value = 100; statusStrip1.Items.Remove(label); label.Dispose(); }));
@@ -335,7 +335,12 @@ namespace PDFApplication
                         pravkaLabelStatus(listView1);
                     }));
             }
-            catch (Exception e) { Console.WriteLine(e.ToString()); }
+            catch (Exception e)
+            {
+                Console.WriteLine(e.ToString());
+                System.Windows.Forms.MessageBox.Show("Возникла ошибка при попытке чтения изображения. Файл открыть нельзя.", PDFApplication.Properties.Resources.MBox_Title_Предупреждение,
+                    MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+            }
         }
 
         #region Апочатие печати
@@ -453,15 +458,27 @@ namespace PDFApplication
                             this.Invoke(new MethodInvoker(() => { toolStripProgressBar1LoadFile.Value = val; }));
                         }
                         int newn = saveimages.Count;
-                        for (int i = 0; i < newn; i++)
+                        // The content follows the extension: ".png" is written as PNG. The "all
+                        // files" entry's ".jpg" is no ImageFormat name, and stays JPEG.
+                        PropertyInfo formatname = typeof(ImageFormat).GetProperty(extension.Substring(1), BindingFlags.Public | BindingFlags.Static | BindingFlags.IgnoreCase);
+                        ImageFormat format = formatname == null ? ImageFormat.Jpeg : (ImageFormat)formatname.GetValue(null);
+                        try
                         {
-                            FileStream wr = new FileStream(String.Format(@"{0} ({1}){2}", newmaskname, (i + 1), extension), FileMode.Create);
-                            saveimages[i].Save(wr, ImageFormat.Jpeg);
-                            wr.Close();
-                            int val = (i + 1) * 100 / newn / 2 + 50;
-                            this.Invoke(new MethodInvoker(() => { toolStripProgressBar1LoadFile.Value = val; }));
+                            for (int i = 0; i < newn; i++)
+                            {
+                                FileStream wr = new FileStream(String.Format(@"{0} ({1}){2}", newmaskname, (i + 1), extension), FileMode.Create);
+                                try { saveimages[i].Save(wr, format); }
+                                finally { wr.Close(); }
+                                int val = (i + 1) * 100 / newn / 2 + 50;
+                                this.Invoke(new MethodInvoker(() => { toolStripProgressBar1LoadFile.Value = val; }));
+                            }
                         }
-                        toolStripProgressBar1LoadFile.Value = 100;
+                        catch (Exception ex)
+                        {
+                            MessageBox.Show(ex.ToString(), PDFApplication.Properties.Resources.MBox_Title_Error,
+                                MessageBoxButtons.OK, MessageBoxIcon.Hand, MessageBoxDefaultButton.Button1);
+                        }
+                        this.Invoke(new MethodInvoker(() => { toolStripProgressBar1LoadFile.Value = 100; }));
 
                         Thread.Sleep(1500);
 
@@ -589,6 +606,10 @@ namespace PDFApplication
             // With unique keys IndexOfKey(Keys[i]) equals i, so the keys keep their positions.
             for (int i = 0; i < n; i++)
             { keys[imageList1.Images.IndexOfKey(imageList1.Images.Keys[i])] = imageList1.Images.Keys[i]; }
+            // ImageList takes 1 to 256, so a size confirmed outside that range is brought to the
+            // nearest end. The setting keeps the value as entered.
+            Size size = Properties.Settings.Default.ImageListSize;
+            size = new Size(Math.Min(Math.Max(size.Width, 1), 256), Math.Min(Math.Max(size.Height, 1), 256));
 
             // May be called from the settings thread.
             if (InvokeRequired)
@@ -598,7 +619,7 @@ namespace PDFApplication
                        imageList1.Images.Clear();
                        // The size is set before re-adding, because ImageList scales images when
                        // they are added. Each thumbnail comes from the original at the same index.
-                       imageList1.ImageSize = Properties.Settings.Default.ImageListSize;
+                       imageList1.ImageSize = size;
                        for (int i = 0; i < n; i++)
                        { imageList1.Images.Add(keys[i], imagelistoriginal[i]); }
                    }));
@@ -606,7 +627,7 @@ namespace PDFApplication
             }
 
             imageList1.Images.Clear();
-            imageList1.ImageSize = Properties.Settings.Default.ImageListSize;
+            imageList1.ImageSize = size;
             for (int i = 0; i < n; i++)
             { imageList1.Images.Add(keys[i], imagelistoriginal[i]); }
         }
@@ -765,9 +786,12 @@ namespace PDFApplication
                         //финалочка-самурай.
                         if (stopIndex != -1) //нужно - listView2 -> listView1
                         {
-                            // Blocks this pool thread until the loader adds the first new item.
-                            // Only items present when j is read get selected.
-                            while (listView1.Items.Count == stopIndex) { Thread.Sleep(1000); }
+                            // Blocks this pool thread until the loader adds the first new item,
+                            // for about 30 s at most, as openFirstFileCommand waits. Files that add
+                            // no item end the drop there. Only items present when j is read get
+                            // selected.
+                            for (int t = 0; t < 30 && listView1.Items.Count == stopIndex; t++) { Thread.Sleep(1000); }
+                            if (listView1.Items.Count == stopIndex) { return null; }
                             this.Invoke(new MethodInvoker(() => { listView1.SelectedItems.Clear(); }));
                             int j = listView1.Items.Count;
                             for (int k = stopIndex; k < j; k++)
@@ -1379,7 +1403,7 @@ namespace PDFApplication
                            toolStripProgressBar1LoadFile.Visible = true;
                            toolStripProgressBar1LoadFile.Value = 1;
                        }));
-                    if (fullnames[0].EndsWith(".pdf")) { getImageFromPdf_File(fullnames[0], safefilenames[0]); }
+                    if (fullnames[0].EndsWith(".pdf", StringComparison.OrdinalIgnoreCase)) { getImageFromPdf_File(fullnames[0], safefilenames[0]); }
                     else { getImageFromImageFile(fullnames[0], safefilenames[0]); }
 
                     //остальные файлы
@@ -1392,7 +1416,7 @@ namespace PDFApplication
                                 catch (Exception e) { Console.WriteLine("Не удалется загрузить иконку картинки" + e.ToString()); }
                                 label.Text = "Добавление " + (i + 1) + " из " + fullnames.Length + " файлов к текущему документу";
                             }));
-                        if (fullnames[i].EndsWith(".pdf")) { getImageFromPdf_File(fullnames[i], safefilenames[i]); }
+                        if (fullnames[i].EndsWith(".pdf", StringComparison.OrdinalIgnoreCase)) { getImageFromPdf_File(fullnames[i], safefilenames[i]); }
                         else { getImageFromImageFile(fullnames[i], safefilenames[i]); }
                     }
                     Thread.Sleep(3000);
@@ -1426,11 +1450,14 @@ namespace PDFApplication
                         ToolStripStatusLabel label = (ToolStripStatusLabel)statusStrip1.Items[j];
                         if (label.Text == "Открыто окно свойств. ")
                         {
-                            label.Visible = false;
+                            statusStrip1.Invoke(new MethodInvoker(() => { label.Visible = false; }));
                             Thread.Sleep(3);
-                            label.Text = "Окно свойств закрыто. ";
-                            label.Image = (Image)(SystemIcons.Information.ToBitmap().Clone());
-                            label.Visible = true;
+                            statusStrip1.Invoke(new MethodInvoker(() =>
+                            {
+                                label.Text = "Окно свойств закрыто. ";
+                                label.Image = (Image)(SystemIcons.Information.ToBitmap().Clone());
+                                label.Visible = true;
+                            }));
                             Thread.Sleep(1500);
                             statusStrip1.Invoke(new MethodInvoker(() => { statusStrip1.Items.Remove(label); }));
                             label.Dispose();

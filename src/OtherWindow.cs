@@ -239,6 +239,7 @@ namespace PDFApplication
             // tables[1] holds save and cancel side by side.
             tables[0].RowCount = 3; tables[0].ColumnCount = 1;
             tables[1].RowCount = 1; tables[1].ColumnCount = 2;
+            tables[1].ColumnStyles.Add(new ColumnStyle()); tables[1].ColumnStyles.Add(new ColumnStyle());
             for (int i = 0; i < tables[1].ColumnStyles.Count; ++i) //Уст сгибаемость 
             {
                 tables[1].ColumnStyles[i].SizeType = SizeType.Percent;
@@ -316,13 +317,14 @@ namespace PDFApplication
                               savenum = Math.Abs(savenum);
                               minus = true;
                           }
-                          // After Math.Abs, only zero reaches this branch, so 1 to 256 pass
-                          // without a prompt.
+                          // The value is kept before the range checks, so a confirmed question
+                          // saves what was entered. After Math.Abs, only zero reaches the first
+                          // branch, so 1 to 256 pass without a prompt.
+                          savevalue = savenum;
                           if (savenum < 1)
                               return ImageSizeButtonsError.SmallValue;
                           if (savenum > 256)
                               return ImageSizeButtonsError.BigValue;
-                          savevalue = savenum;
                           return minus ? ImageSizeButtonsError.OkAbs : ImageSizeButtonsError.Ok;
                       }
                       catch (Exception ex)

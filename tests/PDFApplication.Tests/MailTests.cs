@@ -105,6 +105,11 @@ namespace PDFApplication.Tests
 
                         form.Invoke(new Action(() => Find<TextBox>(form, "textbox").Text = ""));
                         Assert.Contains("Subject: Заголовок" + DateTime.Now.ToString().Substring(0, 6), Send(form));
+
+                        // A send that fails, here to a host that is not there, is shown to the user.
+                        Settings.Default["SmtpServer"] = "nohost.invalid";
+                        form.BeginInvoke(new Action(() => Ui.All(form).OfType<Button>().First(x => x.Text == "Отправить").PerformClick()));
+                        Ui.Close(Ui.WaitForForm(f => f.Text == Resources.MBox_Title_Error, "the error box"));
                     }
                     finally { Ui.Close(form); }
                 }

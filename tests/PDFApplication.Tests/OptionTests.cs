@@ -113,6 +113,15 @@ namespace PDFApplication.Tests
                 Assert.True(Ui.Near(Color.Blue, ui.Preview("d_2")));
                 Settings.Default.Reload();
                 Assert.Equal(new Size(64, 64), Settings.Default.ImageListSize);
+
+                // A size past 256, confirmed, is saved as entered, and the thumbnails take the largest size there is.
+                ui.Click("размерПревьюToolStripMenuItem");
+                form = Box("Установка размера мини-изображений");
+                Enter(form, "300");
+                Ui.Close(Box(Resources.MBox_Title_Вопрос), DialogResult.Yes);
+                Ui.Close(Box(Resources.MBox_Title_Информация));
+                Ui.WaitFor(() => ui.Do(() => images.ImageSize.Width == 256 && images.Images.Count == 3), "the largest thumbnails");
+                Assert.Equal(new Size(300, 300), Settings.Default.ImageListSize);
             }
         }
 

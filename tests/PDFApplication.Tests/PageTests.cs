@@ -17,7 +17,8 @@ namespace PDFApplication.Tests
             using (var ui = new Ui())
             {
                 ui.Open(Ui.Png(Path.Combine(dir, "old.png"), Color.Black));
-                ui.Open(Ui.Pdf(Path.Combine(dir, "doc.pdf"), Color.Red, Color.Blue), Ui.Png(Path.Combine(dir, "doc.png"), Color.Lime));
+                // The PDF's extension in capitals still goes to the PDF reader.
+                ui.Open(Ui.Pdf(Path.Combine(dir, "doc.PDF"), Color.Red, Color.Blue), Ui.Png(Path.Combine(dir, "doc.png"), Color.Lime));
 
                 // "doc" collides with the keys doc_1 and doc_2 by prefix.
                 Assert.Equal(new[] { "doc_1", "doc_2", "doc__1" }, ui.Keys());
@@ -73,6 +74,14 @@ namespace PDFApplication.Tests
                 ui.Idle();
                 ui.Do(() => ui.Call("listView_DragDrop", ui.Get<ListView>("listView1"), Drop(new[] { Ui.Png(Path.Combine(dir, "b.png"), Color.Blue) }, ui.Get<ListView>("listView1"), Point.Empty)));
                 Ui.WaitFor(() => ui.Keys().Length == 2, "the dropped file to be added");
+                ui.Idle();
+
+                // A file on the side tray that cannot be read is reported, and its drop ends, so the next drop is taken.
+                string bad = Path.Combine(dir, "bad.png");
+                File.WriteAllText(bad, "not an image");
+                ui.Do(() => ui.Call("listView_DragDrop", ui.Get<ListView>("listView2"), Drop(new[] { bad }, ui.Get<ListView>("listView2"), Point.Empty)));
+                Ui.Close(Ui.WaitForForm(f => f.Text == Properties.Resources.MBox_Title_Предупреждение, "the warning"));
+                Ui.WaitFor(() => !ui.Get<bool>("dragdroplistviewnow"), "the drop to end", 45);
                 ui.Idle();
 
                 ui.Do(() => ui.Call("listView_DragDrop", ui.Get<ListView>("listView2"), Drop(new[] { Ui.Png(Path.Combine(dir, "c.png"), Color.Lime) }, ui.Get<ListView>("listView2"), Point.Empty)));

@@ -66,7 +66,16 @@ namespace PDFApplication.Tests
                 Color[] colours = { Color.Red, Color.Blue, Color.Lime };
                 for (int k = 1; k <= 3; k++)
                     using (var image = new Bitmap(Path.Combine(dir, "page (" + k + ").png")))
+                    {
+                        Assert.Equal(System.Drawing.Imaging.ImageFormat.Png.Guid, image.RawFormat.Guid);
                         Assert.True(Ui.Near(colours[k - 1], Ui.Middle(image)));
+                    }
+
+                // A folder that is not there is reported, and the job ends.
+                ui.Click("jPGToolStripMenuItem");
+                Ui.FileDialog(Path.Combine(dir, "missing", "page.jpg"), "PNG");
+                Ui.Close(Ui.WaitForForm(f => f.Text == Properties.Resources.MBox_Title_Error, "the error box"));
+                ui.Done();
             }
         }
     }
