@@ -111,10 +111,7 @@ namespace PDFApplication
                 if (richtextbox.SelectedText.Length > 0)
                 {
                     Clipboard.SetText(richtextbox.SelectedRtf, TextDataFormat.Rtf);
-                    int start = richtextbox.SelectionStart;
-                    int length = richtextbox.SelectionLength;
                     // Only the selection is replaced, so the rest keeps its fonts and colours.
-                    richtextbox.Select(start, length);
                     richtextbox.SelectedText = "";
                 }
             });
