@@ -436,7 +436,7 @@ namespace PDFApplication
 
         #endregion
 
-        void bu()
+        void hideProgressBar()
         {
             this.toolStripProgressBar1LoadFile.Visible = false;
             this.toolStripProgressBar1LoadFile.Value = 0;

@@ -482,7 +482,7 @@ namespace PDFApplication
 
                         Thread.Sleep(1500);
 
-                        this.Invoke(new MethodInvoker(bu));
+                        this.Invoke(new MethodInvoker(hideProgressBar));
 
                     }));
                 th.IsBackground = true;
