@@ -831,7 +831,7 @@ namespace PDFApplication
             ListView list1 = (ListView)sender;
             // The source lookup runs on the thread pool because for dropped files it may wait for
             // loading to finish.
-            ListView list2 = await Task<ListView>.Run(() => { return getListViewNotKnow(list1, e); });
+            ListView list2 = await Task.Run(() => { return getListViewNotKnow(list1, e); });
 
             //Есть ли чего такого - что можно типо дропнуть? Иначе пошел вон.
             if (list2 == null || list2.SelectedItems.Count == 0) { selectindexno = false; dragdroplistviewnow = false; return; }
@@ -923,8 +923,8 @@ namespace PDFApplication
                         //Удаляем мы их в предчувствии перемещения в зад
                         for (int i = 0; i < tmp.Length; i++) { list1.Items.Remove(tmp[i]); }
                         //по-другому добавление не реализуется, так что обозначаемся.
-                        item_index = item_index = list1.Items.IndexOf(item_tmp);
-                        if (item_index < c1 - 1) { int h = item_index; item_index = h + 1; } else { addBottom = true; }
+                        item_index = list1.Items.IndexOf(item_tmp);
+                        if (item_index < c1 - 1) { item_index++; } else { addBottom = true; }
                     }
                     else //хотя бы ОДИН мимо. Ну значит хоть один меньше.
                     {
@@ -1015,7 +1015,7 @@ namespace PDFApplication
         {
             // Only a plain left press with no modifier keys can start a drag. Ctrl or Shift clicks
             // only change the selection.
-            if (e.Button == MouseButtons.Left && ((int)(Control.ModifierKeys) == 0))
+            if (e.Button == MouseButtons.Left && (Control.ModifierKeys == Keys.None))
             {
                 ListViewItem curItem;
                 ListView list = (ListView)sender;
@@ -1076,7 +1076,7 @@ namespace PDFApplication
         {
             if (e.Button == MouseButtons.Left)
             {
-                if (((int)(Control.ModifierKeys) == 0 || Control.ModifierKeys == Keys.Control || Control.ModifierKeys == Keys.Shift))
+                if ((Control.ModifierKeys == Keys.None || Control.ModifierKeys == Keys.Control || Control.ModifierKeys == Keys.Shift))
                 {
                     ListView list = (ListView)sender;
                     ListViewItem listviewitem = list.GetItemAt(e.X, e.Y);
@@ -1113,8 +1113,7 @@ namespace PDFApplication
             string key = ""; this.Invoke(new MethodInvoker(() =>
             {
                 Control cntr = this.GetChildAtPoint(new Point(mouse_x, mouse_y), GetChildAtPointSkip.Invisible);
-                bool b1 = cntr is ListView;
-                if (b1)
+                if (cntr is ListView)
                 {
                     ListView list = (ListView)cntr;
                     ListViewItem listviewitem = list.GetItemAt(mouse_x, mouse_y);
@@ -1363,7 +1362,7 @@ namespace PDFApplication
         {
             OpenFileDialog win = new OpenFileDialog();
 
-            win.Filter = win.Filter = @"PDF файлы (*.pdf)|*.pdf|JPEG Файлы (*.jpg)|*.jpg|Все файлы (*.*)|*.*";
+            win.Filter = @"PDF файлы (*.pdf)|*.pdf|JPEG Файлы (*.jpg)|*.jpg|Все файлы (*.*)|*.*";
             win.Multiselect = true;
 
             if (win.ShowDialog() != DialogResult.OK) { return; }

@@ -304,7 +304,7 @@ namespace PDFApplication
                 // Validation runs on a pool thread and works only on the copied string. savevalue
                 // and errortext are set there and read after the await, which resumes on the UI
                 // thread.
-                res = await Task<ImageSizeButtonsError>.Run(() =>
+                res = await Task.Run(() =>
                   {
                       if (text.Length == 0)
                           return ImageSizeButtonsError.Null;
