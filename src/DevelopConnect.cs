@@ -82,13 +82,10 @@ namespace PDFApplication
 
             form.Controls.Add(panel);
 
-            // Shows the dialog on the thread that owns mainWindow, so this method may be called
-            // from another thread. Invoke blocks the caller until the dialog is closed, and it
-            // needs mainWindow's handle to exist.
-            mainWindow.Invoke((MethodInvoker)delegate { 
-                form.ShowDialog(mainWindow);
-                form.Dispose();
-            });
+            // This runs on mainWindow's thread, so a caller on another thread waits in the Invoke
+            // above until the dialog is closed.
+            form.ShowDialog(mainWindow);
+            form.Dispose();
         }
 
         private RichTextBox getRichTextBox()
