@@ -833,12 +833,12 @@ namespace PDFApplication
             // loading to finish.
             ListView list2 = await Task.Run(() => { return getListViewNotKnow(list1, e); });
 
-            //Есть ли чего такого - что можно типо дропнуть? Иначе пошел вон.
-            if (list2 == null || list2.SelectedItems.Count == 0) { selectindexno = false; dragdroplistviewnow = false; return; }
-
             // The marks are cleared so the next DragEnter treats a new drag as external until
             // MouseDown marks it again.
-            list1.Tag = list2.Tag = null;
+            listView1.Tag = listView2.Tag = null;
+
+            //Есть ли чего такого - что можно типо дропнуть? Иначе пошел вон.
+            if (list2 == null || list2.SelectedItems.Count == 0) { selectindexno = false; dragdroplistviewnow = false; return; }
 
             //Подготовка посохранию элеметнов
             int sc = list2.SelectedItems.Count;
@@ -1051,12 +1051,14 @@ namespace PDFApplication
                                     { keys_dragdrop_listview[i] = Path.GetTempPath() + list.SelectedItems[i].Text + Properties.Settings.Default.FormatSaveDragDrop; }
 
                                     // Marks this list as the drag source for DragEnter,
-                                    // getListViewNotKnow and DragLeave. listView_DragDrop clears
-                                    // the mark.
+                                    // getListViewNotKnow and DragLeave while the drag lasts.
                                     list.Tag = "Perenos";
                                     // DoDragDrop runs inside Invoke, so it executes on the UI
                                     // thread, and this worker waits until the drag ends.
                                     list.DoDragDrop(new DataObject(DataFormats.FileDrop, keys_dragdrop_listview), DragDropEffects.Move | DragDropEffects.Copy);
+                                    // A drop on a list clears the mark after its lookup has read
+                                    // it. A drag that ends anywhere else clears it here.
+                                    if (!dragdroplistviewnow) { list.Tag = null; }
                                 }));
                             }
                         }

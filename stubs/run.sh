@@ -10,7 +10,7 @@ MAILDIR=/tmp/PDFApplication-mail
 export MONO_IOMAP=all
 
 missing=""
-for p in mono-complete libgdiplus xvfb xauth cups printer-driver-cups-pdf python3-aiosmtpd xdg-utils openssl ca-certificates; do
+for p in mono-complete libgdiplus xvfb xauth libxtst6 cups printer-driver-cups-pdf python3-aiosmtpd xdg-utils openssl ca-certificates; do
     dpkg -s "$p" >/dev/null 2>&1 || missing="$missing $p"
 done
 if [ -n "$missing" ]; then

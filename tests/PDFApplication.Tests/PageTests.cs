@@ -135,6 +135,27 @@ namespace PDFApplication.Tests
             }
         }
 
+        [Fact]
+        public void FilesDroppedAfterADragOntoThePreviewAreAdded()
+        {
+            string dir = Ui.Dir();
+            using (var ui = new Ui())
+            {
+                ui.Open(Ui.Pdf(Path.Combine(dir, "d.pdf"), Color.Red, Color.Blue));
+                ListView list = ui.Get<ListView>("listView1");
+                PictureBox box = ui.Get<PictureBox>("pictureBox1");
+                Rectangle r = ui.Do(() => list.RectangleToScreen(list.Items[1].Bounds));
+                Ui.Drag(new Point(r.X + r.Width / 2, r.Y + r.Height / 2), ui.Do(() => box.PointToScreen(new Point(box.Width / 2, box.Height / 2))));
+                Ui.WaitFor(() => ui.Do(() => box.Tag.ToString() == "d_2"), "the page dragged onto the preview");
+
+                // The drag has ended, so files dropped from outside are added, not taken for a move.
+                Ui.WaitFor(() => ui.Do(() => list.Tag == null), "the drag to end", 5);
+                ui.Do(() => ui.Call("listView_DragDrop", list, Drop(new[] { Ui.Png(Path.Combine(dir, "a.png"), Color.Lime) }, list, Point.Empty)));
+                Ui.WaitFor(() => ui.Keys().Length == 3, "the dropped file to be added");
+                Assert.Equal(new[] { "d_1", "d_2", "a" }, ui.Keys());
+            }
+        }
+
         static void Key(Ui ui, Keys key)
         {
             ui.Do(() => ui.Call("listView_KeyUp", ui.Get<ListView>("listView1"), new KeyEventArgs(key)));

@@ -4,6 +4,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 using PdfSharp.Drawing;
@@ -179,6 +180,25 @@ namespace PDFApplication.Tests
             }
             document.Save(path);
             return path;
+        }
+
+        [DllImport("libX11.so.6")] static extern IntPtr XOpenDisplay(IntPtr name);
+        [DllImport("libX11.so.6")] static extern int XCloseDisplay(IntPtr display);
+        [DllImport("libXtst.so.6")] static extern int XTestFakeMotionEvent(IntPtr display, int screen, int x, int y, UIntPtr delay);
+        [DllImport("libXtst.so.6")] static extern int XTestFakeButtonEvent(IntPtr display, uint button, int press, UIntPtr delay);
+
+        /// <summary>Drags with the left button through the X server, as a user does, between two screen points.</summary>
+        public static void Drag(Point from, Point to)
+        {
+            IntPtr display = XOpenDisplay(IntPtr.Zero);
+            XTestFakeMotionEvent(display, -1, from.X, from.Y, UIntPtr.Zero);
+            XTestFakeButtonEvent(display, 1, 1, UIntPtr.Zero);
+            for (int i = 1; i <= 10; i++)
+            {
+                XTestFakeMotionEvent(display, -1, from.X + (to.X - from.X) * i / 10, from.Y + (to.Y - from.Y) * i / 10, (UIntPtr)50);
+            }
+            XTestFakeButtonEvent(display, 1, 0, (UIntPtr)500);
+            XCloseDisplay(display);
         }
 
         public static string Png(string path, Color colour)
