@@ -1082,6 +1082,9 @@ namespace PDFApplication
                 {
                     ListView list = (ListView)sender;
                     ListViewItem listviewitem = list.GetItemAt(e.X, e.Y);
+                    // Mono also raises MouseClick when a drag cancelled with Esc is released off
+                    // the thumbnails.
+                    if (listviewitem == null) { return; }
                     string key = listviewitem.ImageKey;
                     if (mouseclick_picturebox)
                     {

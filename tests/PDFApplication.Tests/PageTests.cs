@@ -132,6 +132,10 @@ namespace PDFApplication.Tests
                 });
                 Assert.True(Ui.Near(Color.Lime, ui.Do(() => Ui.Middle(ui.Get<PictureBox>("pictureBox1").Image))));
                 Assert.Equal("Отображен фрагмент: \"d_3\". ", ui.Do(() => ui.Get<ToolStripStatusLabel>("toolStripStatusLabel2Отображен").Text));
+
+                // A click off the thumbnails, as Mono sends after a drag cancelled with Esc, keeps the preview.
+                ui.Do(() => ui.Call("listView_MouseClick", ui.Get<ListView>("listView1"), new MouseEventArgs(MouseButtons.Left, 1, 300, 300, 0)));
+                Assert.Equal("d_3", ui.Do(() => ui.Get<PictureBox>("pictureBox1").Tag));
             }
         }
 
