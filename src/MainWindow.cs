@@ -622,6 +622,9 @@ namespace PDFApplication
                        imageList1.ImageSize = size;
                        for (int i = 0; i < n; i++)
                        { imageList1.Images.Add(keys[i], imagelistoriginal[i]); }
+                       // Setting it again lays the lists out at the new size, because Mono's
+                       // ListView does not follow a change inside its ImageList.
+                       listView1.LargeImageList = listView2.LargeImageList = imageList1;
                    }));
                 return;
             }
@@ -630,6 +633,7 @@ namespace PDFApplication
             imageList1.ImageSize = size;
             for (int i = 0; i < n; i++)
             { imageList1.Images.Add(keys[i], imagelistoriginal[i]); }
+            listView1.LargeImageList = listView2.LargeImageList = imageList1;
         }
 
         public void pravkaLabelStatus()

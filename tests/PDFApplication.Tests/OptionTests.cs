@@ -110,6 +110,7 @@ namespace PDFApplication.Tests
                 ImageList images = ui.Get<ImageList>("imageList1");
                 Ui.WaitFor(() => ui.Do(() => images.ImageSize.Width == 64 && images.Images.Count == 3), "the thumbnails to be rebuilt");
                 Assert.Equal(new[] { "d_1", "d_2", "e" }, ui.Do(() => images.Images.Keys.Cast<string>().ToArray()));
+                Assert.InRange(ui.Do(() => ui.Get<ListView>("listView1").Items[1].Bounds.Height), 64, 127);
                 Assert.True(Ui.Near(Color.Blue, ui.Preview("d_2")));
                 Settings.Default.Reload();
                 Assert.Equal(new Size(64, 64), Settings.Default.ImageListSize);
