@@ -600,6 +600,14 @@ namespace PDFApplication
         /// </summary>
         public void updateImageList1Size()
         {
+            // May be called from the settings thread. The rebuild runs on the thread that owns
+            // imageList1 and the lists.
+            if (InvokeRequired)
+            {
+                this.Invoke(new MethodInvoker(updateImageList1Size));
+                return;
+            }
+
             int n = imageList1.Images.Count;
             if (n == 0) { return; }
             string[] keys = new string[n];
@@ -611,28 +619,14 @@ namespace PDFApplication
             Size size = Properties.Settings.Default.ImageListSize;
             size = new Size(Math.Min(Math.Max(size.Width, 1), 256), Math.Min(Math.Max(size.Height, 1), 256));
 
-            // May be called from the settings thread.
-            if (InvokeRequired)
-            {
-                this.Invoke(new MethodInvoker(() =>
-                   {
-                       imageList1.Images.Clear();
-                       // The size is set before re-adding, because ImageList scales images when
-                       // they are added. Each thumbnail comes from the original at the same index.
-                       imageList1.ImageSize = size;
-                       for (int i = 0; i < n; i++)
-                       { imageList1.Images.Add(keys[i], imagelistoriginal[i]); }
-                       // Setting it again lays the lists out at the new size, because Mono's
-                       // ListView does not follow a change inside its ImageList.
-                       listView1.LargeImageList = listView2.LargeImageList = imageList1;
-                   }));
-                return;
-            }
-
             imageList1.Images.Clear();
+            // The size is set before re-adding, because ImageList scales images when
+            // they are added. Each thumbnail comes from the original at the same index.
             imageList1.ImageSize = size;
             for (int i = 0; i < n; i++)
             { imageList1.Images.Add(keys[i], imagelistoriginal[i]); }
+            // Setting it again lays the lists out at the new size, because Mono's
+            // ListView does not follow a change inside its ImageList.
             listView1.LargeImageList = listView2.LargeImageList = imageList1;
         }
 
